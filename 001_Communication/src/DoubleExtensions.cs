@@ -1,0 +1,12 @@
+namespace Communication
+{
+    public static class DoubleExtensions
+    {
+        private const double SHIFT = 8388608;
+
+        public static int ToFixed(this double input)
+        {
+            return (int)((double)input * SHIFT);
+        }
+    }
+}

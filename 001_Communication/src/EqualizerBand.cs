@@ -1,0 +1,9 @@
+namespace Communication
+{
+    public class EqualizerBand
+    {
+        public double Frequency { get; set; }
+        public double Gain { get; set; }
+        public double QValue { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace Communication.Zensania
+{
+    /// <summary>
+    /// Base interface for all Zensania _client items
+    /// </summary>
+    [SuppressMessage("StyleCop.CSharp.MaintainabilityRules", "SA1649:FileNameMustMatchTypeName", Justification = "Reviewed. Suppression is OK here.")]
+    public interface IMessage
+    {
+        /// <summary>
+        /// Gets the com object type that defines the type of communication
+        /// </summary>
+        string Type { get; }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace Communication.Zensania.Messages
+{
+  /// <summary>
+  /// Same nine-byte layout as SetSystemStateResponse; fewer bytes throws.
+  /// </summary>
+  public class GetSystemStateResponse : SysconMessage
+  {
+    private readonly SystemState systemState;
+
+    public GetSystemStateResponse(Destination d, byte[] payload)
+      : base(d)
+    {
+      this.systemState = new SystemState()
+      {
+        Id = (int) payload[0],
+        Enabled = payload[1] > (byte) 0,
+        TriggerPort = (int) payload[2],
+        TriggerNumber = (int) payload[3],
+        Priority = (int) payload[4],
+        Cancelable = payload[5] > (byte) 0,
+        Duration = (StateDuration) payload[6],
+        Access = (Access) payload[7],
+        PresetId = (int) payload[8]
+      };
+    }
+
+    protected override SysconMessageType SubType => SysconMessageType.GetSystemStateResponse;
+
+    public SystemState SystemState => this.systemState;
+
+    protected override byte[] GetPayload() => Array.Empty<byte>();
+  }
+}

@@ -1,0 +1,14 @@
+namespace Communication.Zensania.Messages
+{
+    /// <summary>
+    /// The block and value arguments are not kept.
+    /// </summary>
+    public class SetDelayResponse : ZensaniaMessage
+    {
+        public SetDelayResponse(Destination d, byte block, int value) : base(d)
+        {
+        }
+
+        protected override ZensaniaMessageType MessageType => ZensaniaMessageType.SetDelayResponse;
+    }
+}

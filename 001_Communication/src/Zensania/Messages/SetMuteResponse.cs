@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+namespace Communication.Zensania.Messages
+{
+  /// <summary>
+  /// Reads mute/port byte pairs; a mute byte of 0 means muted, and an odd length throws.
+  /// </summary>
+  public class SetMuteResponse : SysconMessage
+  {
+    private List<MuteResponsePair> values = new List<MuteResponsePair>();
+
+    public SetMuteResponse(Destination d, byte[] payload)
+      : base(d)
+    {
+      for (int index = 0; index < payload.Length; index += 2)
+      {
+        MuteResponsePair muteResponsePair = new MuteResponsePair()
+        {
+          Muted = payload[index] == (byte) 0,
+          Port = (int) payload[index + 1]
+        };
+        this.values.Add(muteResponsePair);
+      }
+    }
+
+    public List<MuteResponsePair> Values => this.values;
+
+    protected override SysconMessageType SubType => SysconMessageType.SetMuteResponse;
+
+    protected override byte[] GetPayload() => Array.Empty<byte>();
+  }
+}

@@ -1,0 +1,36 @@
+namespace Communication.Zensania.Messages
+{
+	public class SetupUnitRequest : JsonRequest
+	{
+		private int address;
+		private string name;
+
+		/// <summary>
+		/// Address and name are passed through without range or null checks.
+		/// </summary>
+		public SetupUnitRequest(Destination d, int address, string name) : base(d)
+		{
+			this.address = address;
+			this.name = name;
+		}
+
+		protected override JsonCommandType CommandType => JsonCommandType.SetupUnit;
+		public string Name => this.name;
+		public int Address => this.address;
+
+		protected override object GetPayload()
+		{
+			return new Payload()
+			{
+				Address = this.address,
+				Name = this.name,
+			};
+		}
+
+		public class Payload
+		{
+			public int Address { get; set; }
+			public string Name { get; set; }
+		}
+	}
+}

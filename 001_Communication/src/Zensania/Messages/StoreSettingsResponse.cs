@@ -1,0 +1,14 @@
+namespace Communication.Zensania.Messages
+{
+    /// <summary>
+    /// The success flag passed in is not kept.
+    /// </summary>
+    public class StoreSettingsResponse : ZensaniaMessage
+    {
+        public StoreSettingsResponse(Destination d, bool success) : base(d)
+        {
+        }
+
+        protected override ZensaniaMessageType MessageType => ZensaniaMessageType.StoreSettingsResponse;
+    }
+}
