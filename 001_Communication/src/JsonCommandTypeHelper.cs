@@ -44,7 +44,7 @@ namespace Communication
             {JsonCommandType.Unknown, "unknown"}
         };
 
-        public static string ToCmdString(JsonCommandType cmd)
+        public static string ToCmdString(this JsonCommandType cmd)
         {
             if (commandTypeMapping.ContainsKey(cmd))
             {

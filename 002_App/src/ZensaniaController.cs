@@ -66,7 +66,7 @@ namespace App
         {
             void SendBaudRate()
             {
-                _bus.SendRaw(Bytes($"BAUD{req.BaudRateBus}\n"));
+                _bus.SendRaw($"BAUD{req.BaudRateBus}\n".Bytes());
 
                 Thread.Sleep(200);
             }
@@ -114,7 +114,7 @@ namespace App
         [HttpPost, Route("scan")]
         public void PostScan([FromBody] ScanRequest req)
         {
-            _bus.Send(new PingRequest(new Destination(zone: (OutputZone)req.Zone, type: UnitType.Default, address: new UnitAddress(req.Address))));
+            _bus.Send(new PingRequest(new Destination(zone: (OutputZone)req.Zone, type: UnitType.Any, address: new UnitAddress(req.Address))));
         }
 
         public class FirmwareUpdateRequest
@@ -360,7 +360,7 @@ namespace App
             {
                 if (req.Channels == 0)
                     _bus.Send(new DspMux(req.Destination, req.Mono ? 1 : 0, "enable_sum_0_1"));
-                else if (req.Channels == DspFilterBlock.Filter1)
+                else if (req.Channels == DspFilterBlock.Block2)
                     _bus.Send(new DspMux(req.Destination, req.Mono ? 1 : 0, "enable_sum_2_3"));
                 else throw new ArgumentException($"{req.Channels} is not a valid channel set");
             }
@@ -546,7 +546,7 @@ namespace App
         [HttpPost, Route("setGroupVolume")]
         public void GroupStatus([FromBody] SetGroupStatusVolumeRequest req)
         {
-            _bus.Send(new GroupStatusChangeRequest(req.Destination, req.GroupId, GroupParameterType.Volume, req.Volume, 0));
+            _bus.Send(new GroupStatusChangeRequest(req.Destination, req.GroupId, GroupParameterType.VolumeExact, req.Volume, 0));
         }
 
         //Change the Mute true/false on a choosen group id member

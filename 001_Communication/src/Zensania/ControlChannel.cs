@@ -7,6 +7,7 @@ namespace Communication.Zensania
         /// counting as n = 0.
         /// </summary>
         All = 0,
+        Master = All,
         Left = 1,
         Right = 2,
         Left1 = 3,

@@ -41,9 +41,9 @@ namespace Communication.Zensania
 
         }
 
-        public Destination(OutputZone port, UnitType type, UnitAddress address, ControlChannel channel = ControlChannel.All)
+        public Destination(OutputZone zone, UnitType type, UnitAddress address, ControlChannel channel = ControlChannel.All)
         {
-            Port = port;
+            Port = zone;
             Type = type;
             Address = address.Value;
             Channel = channel;

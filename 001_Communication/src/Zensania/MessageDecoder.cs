@@ -7,8 +7,6 @@ namespace Communication.Zensania
     using System.Collections.Generic;
     using System.Linq;
 
-    using Messages = Communication.Zensania.Messages;
-
     public class MessageDecoder
     {
         enum DecoderState

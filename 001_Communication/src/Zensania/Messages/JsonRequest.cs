@@ -25,7 +25,7 @@ namespace Communication.Zensania.Messages
 		{
 			// The cmd key is added after the payload fields; a payload that already has a cmd
 			// property makes Add throw.
-			JObject json = JObject.FromObject(this.GetPayload());
+			JObject json = JObject.FromObject(this.GetPayload(), JsonSerializer.Create(Json.GetSerializerSettings()));
 			json.Add("cmd", this.CommandType.ToCmdString());
 			return Json.Serialize(json);
 		}

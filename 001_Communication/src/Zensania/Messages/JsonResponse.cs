@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Communication.Zensania.Messages
@@ -23,7 +24,7 @@ namespace Communication.Zensania.Messages
 		private string EncodeToJson()
 		{
 			// Same encoding as JsonRequest: payload fields, then cmd.
-			JObject json = JObject.FromObject(this.GetPayload());
+			JObject json = JObject.FromObject(this.GetPayload(), JsonSerializer.Create(Json.GetSerializerSettings()));
 			json.Add("cmd", this.CommandType.ToCmdString());
 			return Json.Serialize(json);
 		}

@@ -10,5 +10,10 @@ namespace Communication.Zensania.Messages
         }
 
         protected override ZensaniaMessageType MessageType => ZensaniaMessageType.SetDelayResponse;
+
+        protected override byte[] EncodePayload()
+        {
+            return new byte[] {};
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace System.Runtime.CompilerServices
     [EditorBrowsable(EditorBrowsableState.Never)]
     internal sealed partial class NullableAttribute : Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// One flag covers the whole type: 0 oblivious, 1 not annotated, 2 annotated.
         /// </summary>
