@@ -1,3 +1,5 @@
+using App.Middleware;
+
 using Communication;
 using Communication.Zensania;
 
@@ -17,6 +19,7 @@ builder.Services.AddControllers().AddNewtonsoftJson(options =>
 
 var app = builder.Build();
 
+app.UseMiddleware<EventStreamMiddleware>();
 app.MapControllers();
 
 app.Run();

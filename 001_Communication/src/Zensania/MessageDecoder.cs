@@ -443,9 +443,8 @@ namespace Communication.Zensania
                         }
                     case JsonCommandType.DspDelay:
                         {
-                            // This branch reads the first two raw payload bytes, which are JSON
-                            // text, and not the deserialized fields.
-                            return new Messages.DspDelay(dest, payload[0], payload[1]);
+                            var data = Json.Deserialize<Messages.DspDelayResponse.Payload>(text);
+                            return new Messages.DspDelay(dest, Audio.SoundSpeed.DistanceTravelled(TimeSpan.FromMilliseconds(data.Ms_left)), Audio.SoundSpeed.DistanceTravelled(TimeSpan.FromMilliseconds(data.Ms_right)));
                         }
                     case JsonCommandType.DspCompressor:
                         {
