@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 
 using Newtonsoft.Json.Linq;
@@ -133,6 +134,17 @@ namespace Tests
 
             Assert.NotNull(bus.Answer("Panel:ReadPanelResponse", 60)["panel"]["columns"][0]);
             Assert.NotNull(bus.Answer("DspVolume", 60));
+        }
+
+        [Fact]
+        public async Task FirmwareUpdateSendsTheWholeFileInBlocks()
+        {
+            var image = Enumerable.Range(220, 40).Select(i => (byte)i).ToArray();
+            var form = new MultipartFormDataContent { { new StringContent("12"), "Address" }, { new StringContent("2"), "Type" }, { new ByteArrayContent(image), "File", "image.bin" } };
+            (await bus.Client.PostAsync("api/bus/firmwareupdate", form)).EnsureSuccessStatusCode();
+
+            bus.WaitFor(e => (string)e["type"] == "FirmwareUpdateFinished");
+            bus.Device.WaitFor(l => l == "firmware 40 bytes: " + System.BitConverter.ToString(image));
         }
 
         [Theory]

@@ -67,5 +67,15 @@ namespace Tests
             Assert.Equal((3, true, "Hall"), (decoded.Group.GroupId, decoded.Group.IsMaster, decoded.Group.Name));
             Assert.Equal(frame, decoded.Encode());
         }
+
+        [Fact]
+        public void CodeBlockAckFrameDecodesWithTheNextOffset()
+        {
+            var frame = new byte[] { 0xF0, 7, 2, 5, 0x58, 0x10, 0x02, 1, 0 };
+            frame[8] = Checksum.Calculate(frame, 1, 8);
+
+            var ack = Assert.IsType<CodeBlockAck>(Assert.Single(Decode(frame)));
+            Assert.Equal((0x10, 0x02, 1), (ack.Nextlow, ack.Nexthigh, ack.Ack));
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Part of the bus device stand-in: what the units on the bus answer. It keeps the last value of
 // each setting it is sent and the state of each group.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,6 +18,7 @@ namespace BusDevice
         private readonly object stateLock = new object();
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         private readonly Dictionary<int, GroupStatus> groups = new Dictionary<int, GroupStatus>();
+        private List<byte> firmware = new List<byte>();
 
         public Unit()
         {
@@ -87,6 +89,19 @@ namespace BusDevice
                     break;
                 case ZensaniaMessageType.PanelConfigurationRequest:
                     yield return new Frame(d, ZensaniaMessageType.PanelConfigurationResponse, new byte[] { 1, 2, 0, 0, 0 });
+                    break;
+                case ZensaniaMessageType.StartBootLoader:
+                    firmware = new List<byte>();
+                    yield return new BootLoaderAck(d);
+                    break;
+                // A code block is low and high byte of its offset, then the code; the ack asks for
+                // the offset after it.
+                case ZensaniaMessageType.CodeBlock when frame.Length > 7:
+                    var offset = frame[6] << 8 | frame[5];
+                    firmware = firmware.Take(offset).Concat(frame.SubArray(7)).ToList();
+                    var next = offset + frame.Length - 7;
+                    Console.WriteLine($"firmware {firmware.Count} bytes: {BitConverter.ToString(firmware.ToArray())}");
+                    yield return new Frame(d, ZensaniaMessageType.CodeBlockAck, new byte[] { (byte)next, (byte)(next >> 8), 1 });
                     break;
             }
         }

@@ -357,6 +357,16 @@ namespace Communication.Zensania
                         onCreated(new Messages.PingRequest(dest));
                         break;
                     }
+                case ZensaniaMessageType.BootLoaderAck:
+                    {
+                        onCreated(new Messages.BootLoaderAck(dest));
+                        break;
+                    }
+                case ZensaniaMessageType.CodeBlockAck:
+                    {
+                        onCreated(new Messages.CodeBlockAck(dest, payload[0], payload[1], payload[2]));
+                        break;
+                    }
                 case ZensaniaMessageType.PingResponse:
                     {
                         // One ping payload can describe several units, so each one is reported
