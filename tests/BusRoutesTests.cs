@@ -147,6 +147,15 @@ namespace Tests
             bus.Device.WaitFor(l => l == "firmware 40 bytes: " + System.BitConverter.ToString(image));
         }
 
+        [Fact]
+        public async Task InvalidChecksumFrameFailsTheDevicesChecksum()
+        {
+            await bus.Post("invalidchecksum", new { destination = Dest(13) });
+
+            // The frame of a JSON message (0x40) for unit type 2 at address 13.
+            Assert.Contains("-02-0D-40-7B-", bus.Device.WaitFor(l => l.StartsWith("in  Checksum failure"))[0]);
+        }
+
         [Theory]
         [InlineData("custombytes", "{\"bytes\":\"\"}")]
         [InlineData("outputmode", "{\"mono\":true,\"channels\":-1}")]

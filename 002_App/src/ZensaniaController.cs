@@ -345,6 +345,7 @@ namespace App
             var msg2 = new DspEqParams(req.Destination, 1, 1, 1, 1);
             var data = msg2.Encode();
             data[data.Length - 1]--;
+            _bus.SendRaw(data);
         }
 
         [HttpPost, Route("hwstatus")]
