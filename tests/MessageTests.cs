@@ -14,12 +14,13 @@ namespace Tests
 {
     public class MessageTests
     {
-        private static readonly Destination Amp = new Destination(OutputZone.None, UnitType.Amp200, new UnitAddress(5));
+        internal static readonly Destination Amp = new Destination(OutputZone.None, UnitType.Amp200, new UnitAddress(5));
 
-        private static ZensaniaMessage[] Decode(byte[] frame)
+        internal static ZensaniaMessage[] Decode(params byte[][] chunks)
         {
             var decoder = new MessageDecoder();
-            decoder.Decode(frame);
+            foreach (var chunk in chunks)
+                decoder.Decode(chunk);
             var messages = new System.Collections.Generic.List<ZensaniaMessage>();
             while (decoder.HasMessage)
                 messages.Add(decoder.Dequeue());
@@ -66,16 +67,6 @@ namespace Tests
             var decoded = Assert.IsType<SetGroupRequest>(Assert.Single(Decode(frame)));
             Assert.Equal((3, true, "Hall"), (decoded.Group.GroupId, decoded.Group.IsMaster, decoded.Group.Name));
             Assert.Equal(frame, decoded.Encode());
-        }
-
-        [Fact]
-        public void CodeBlockAckFrameDecodesWithTheNextOffset()
-        {
-            var frame = new byte[] { 0xF0, 7, 2, 5, 0x58, 0x10, 0x02, 1, 0 };
-            frame[8] = Checksum.Calculate(frame, 1, 8);
-
-            var ack = Assert.IsType<CodeBlockAck>(Assert.Single(Decode(frame)));
-            Assert.Equal((0x10, 0x02, 1), (ack.Nextlow, ack.Nexthigh, ack.Ack));
         }
     }
 }

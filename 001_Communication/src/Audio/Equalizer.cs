@@ -76,7 +76,7 @@ namespace Communication.Audio
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
                     b0 = (1 - Math.Cos(w0)) * (linearGain / 2);
-                    b1 = 1 - Math.Cos(w0) * linearGain;
+                    b1 = (1 - Math.Cos(w0)) * linearGain;
                     b2 = (1 - Math.Cos(w0)) * (linearGain / 2);
                     break;
                 case EqualizerType.Highpass:
@@ -115,7 +115,7 @@ namespace Communication.Audio
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
                     b0 = ((1 - Math.Cos(w0)) * linearGain) / 2;
-                    b1 = 1 - Math.Cos(w0) * linearGain;
+                    b1 = (1 - Math.Cos(w0)) * linearGain;
                     b2 = ((1 - Math.Cos(w0)) * linearGain) / 2;
                     break;
                 case EqualizerType.ButterworthHp:
@@ -134,7 +134,7 @@ namespace Communication.Audio
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
                     b0 = ((1 - Math.Cos(w0)) * linearGain) / 2;
-                    b1 = 1 - Math.Cos(w0) * linearGain;
+                    b1 = (1 - Math.Cos(w0)) * linearGain;
                     b2 = ((1 - Math.Cos(w0)) * linearGain) / 2;
                     break;
                 case EqualizerType.BesselHp:
