@@ -152,8 +152,11 @@ namespace Tests
         {
             await bus.Post("invalidchecksum", new { destination = Dest(13) });
 
-            // The frame of a JSON message (0x40) for unit type 2 at address 13.
+            // The frame of a JSON message (0x40) for unit type 2 at address 13, and no answer to it.
             Assert.Contains("-02-0D-40-7B-", bus.Device.WaitFor(l => l.StartsWith("in  Checksum failure"))[0]);
+            await bus.Post("ping", new { destination = Dest(14) });
+            bus.Answer("PingResponse", 14);
+            Assert.Empty(bus.Events(e => (int?)e["destination"]?["address"] == 13));
         }
 
         [Theory]

@@ -20,6 +20,8 @@ namespace BusDevice
         private readonly Dictionary<int, GroupStatus> groups = new Dictionary<int, GroupStatus>();
         private List<byte> firmware = new List<byte>();
 
+        private static readonly string[] FramingErrors = { "Checksum failure", "Incomplete", "Missing start byte" };
+
         public Unit()
         {
             JsonAnswer(new Destination(), JsonText(new DspVolume(new Destination(), 0).Encode()));
@@ -71,8 +73,9 @@ namespace BusDevice
                 case JsonRequest request:
                     yield return JsonAnswer(d, JsonText(request.Encode()));
                     break;
-                // Requests the decoder has no class for come as InvalidResponse holding the frame.
-                case InvalidResponse invalid when invalid.Raw.Length > 4:
+                // Requests the decoder has no class for come as InvalidResponse holding the frame;
+                // bytes that failed the framing get no answer.
+                case InvalidResponse invalid when invalid.Raw.Length > 4 && !FramingErrors.Any(invalid.Reason.StartsWith):
                     foreach (var reply in AnswerFrame(invalid.Raw.Select(b => (byte)b).ToArray()))
                         yield return reply;
                     break;
