@@ -48,7 +48,9 @@ namespace Tests
 
         public string[] WaitFor(Func<string, bool> match, int count = 1)
         {
-            return Eventually(() => { lock (lines) return lines.Where(match).ToArray(); }, found => found.Length >= count);
+            var found = Eventually(() => { lock (lines) return lines.Where(match).ToArray(); }, f => f.Length >= count);
+            Assert.True(found.Length >= count, "no such line printed");
+            return found;
         }
 
         public static T Eventually<T>(Func<T> get, Func<T, bool> done)
