@@ -53,7 +53,7 @@ namespace BusDevice
                     yield return GroupAnswer(d, request.GroupId);
                     break;
                 case GroupStatusChangeRequest change:
-                    var status = GroupAnswer(d, change.GroupId).GroupStatus;
+                    var status = GroupState(change.GroupId);
                     if (change.ParamType == GroupParameterType.VolumeExact)
                         groups[change.GroupId] = new GroupStatus(change.GroupId, change.Arg1, status.Mute);
                     if (change.ParamType == GroupParameterType.Mute)
@@ -131,11 +131,16 @@ namespace BusDevice
             return reply;
         }
 
-        private GroupStatusResponse GroupAnswer(Destination d, int groupId)
+        private GroupStatus GroupState(int groupId)
         {
             if (!groups.TryGetValue(groupId, out var status))
                 groups[groupId] = status = new GroupStatus(groupId, 20, false);
-            return new GroupStatusResponse(d, status.ToPayload());
+            return status;
+        }
+
+        private GroupStatusResponse GroupAnswer(Destination d, int groupId)
+        {
+            return new GroupStatusResponse(d, GroupState(groupId).ToPayload());
         }
 
         private static PanelState Panel() => new PanelState
