@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Net;
@@ -69,9 +70,11 @@ namespace Communication.Zensania
                     byte[] data;
                     try
                     {
-                        // A zero count means the peer closed the stream; the loop then raises an
-                        // empty array and keeps reading.
                         l = await conn.GetStream().ReadAsync(buffer, 0, 256, token);
+                        // A zero count means the peer closed the stream, which ends the loop as a
+                        // failed read does.
+                        if (l == 0)
+                            throw new EndOfStreamException("The peer closed the connection");
                     }
                     catch (Exception e)
                     {
@@ -106,10 +109,12 @@ namespace Communication.Zensania
         }
         
         /// <summary>
-        /// Closing the client makes a pending read fail, which ends the receive loop.
+        /// Cancelling first marks the shutdown as deliberate; closing the client then makes a pending
+        /// read fail, which ends the receive loop.
         /// </summary>
         public void Dispose()
         {
+            cancel?.Cancel();
             if(conn != null)
                 conn.Close();
         }
