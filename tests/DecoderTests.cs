@@ -102,6 +102,15 @@ namespace Tests
         }
 
         [Fact]
+        public void DspDelayResponseKeepsEachSideWhenEncodedAgain()
+        {
+            var frame = RawFrame(ZensaniaMessageType.JsonResponse, Encoding.ASCII.GetBytes("{\"cmd\":\"dsp_delay\",\"ms_left\":10.0,\"ms_right\":4.3731}"));
+
+            var payload = JsonPayload(Assert.IsType<DspDelayResponse>(Assert.Single(Decode(frame))));
+            Assert.Equal((10.0, 4.3731), ((double)payload["ms_left"], (double)payload["ms_right"]));
+        }
+
+        [Fact]
         public void CodeBlockAckFrameDecodesWithTheNextOffset()
         {
             var ack = Assert.IsType<CodeBlockAck>(Assert.Single(Decode(RawFrame(ZensaniaMessageType.CodeBlockAck, 0x10, 0x02, 1))));

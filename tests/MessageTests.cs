@@ -27,7 +27,7 @@ namespace Tests
             return messages.ToArray();
         }
 
-        private static JObject JsonPayload(ZensaniaMessage message)
+        internal static JObject JsonPayload(ZensaniaMessage message)
         {
             var text = Encoding.ASCII.GetString(message.Encode());
             return JObject.Parse(text.Substring(text.IndexOf('{'), text.LastIndexOf('}') - text.IndexOf('{') + 1));

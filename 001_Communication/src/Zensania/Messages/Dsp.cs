@@ -552,8 +552,7 @@ namespace Communication.Zensania.Messages
 
         protected override object GetPayload()
         {
-            // Left and right are crossed here, so each side is sent under the other side's name.
-            return new Payload { Ms_right = ms_left , Ms_left = ms_right};
+            return new Payload { Ms_left = ms_left, Ms_right = ms_right };
         }
 
         public class Payload
