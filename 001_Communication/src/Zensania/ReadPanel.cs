@@ -28,12 +28,25 @@ namespace Communication.Zensania
         }
 
         /// <summary>
-        /// Only arms the timeout. dest is unused and nothing is subscribed, so unsubscribe stays
-        /// null until it is set elsewhere.
+        /// Subscribes to the panel's ReadPanelResponse, arms the timeout and sends the request. The
+        /// first answer from dest's type and address publishes PanelReadFinished.
         /// </summary>
         public void Start(Destination dest)
         {
+            unsubscribe = broadcaster.SubscribeToZensania<ReadPanelResponse>("Panel:ReadPanelResponse", response =>
+            {
+                if (response.Destination.Type != dest.Type || response.Destination.Address != dest.Address)
+                    return;
+                lock (timerLock)
+                {
+                    if (finished)
+                        return;
+                    broadcaster.Publish(new PanelReadFinished { Destination = dest, PanelState = response.Panel });
+                    Finish();
+                }
+            });
             timer.Enabled = true;
+            bus.Send(new ReadPanelRequest(dest));
         }
 
         /// <summary>
