@@ -93,6 +93,42 @@ namespace Tests
         }
 
         [Fact]
+        public void PingPayloadWithANameAndNoCompleteGroupGivesOneResponseWithNoGroup()
+        {
+            var payload = Encoding.ASCII.GetBytes("Amp\0").Concat(new byte[] { 4, 1 }).ToArray();
+
+            var response = Assert.IsType<PingResponse>(Assert.Single(Decode(PingResponse.GetFakeEnvResponse(Amp, payload).Encode())));
+            Assert.Equal(("Amp", Group.NoGroup.GroupId), (response.Name, response.Group.GroupId));
+        }
+
+        /// <summary>
+        /// Frames that pass the framing but not the decoding, and lengths that no frame can have:
+        /// each gives one InvalidResponse as it ends, and the frame after it still decodes.
+        /// </summary>
+        [Theory]
+        [InlineData("read volume with one byte")]
+        [InlineData("empty syscon")]
+        [InlineData("length below the header")]
+        [InlineData("length past the buffer")]
+        public void BadFrameGivesOneInvalidResponseAndTheNextFrameDecodes(string kind)
+        {
+            var frame = kind switch
+            {
+                "read volume with one byte" => RawFrame(ZensaniaMessageType.ReadVolumeResponse, 7),
+                "empty syscon" => RawFrame(ZensaniaMessageType.Syscon),
+                "length below the header" => new byte[] { 0xF0, 2, 2, 5, 0x28, 0xCF },
+                _ => new byte[] { 0xF0, 254 }.Concat(Enumerable.Repeat((byte)1, 253)).ToArray(),
+            };
+
+            var decoder = new MessageDecoder();
+            decoder.Decode(frame);
+            Assert.IsType<InvalidResponse>(decoder.Dequeue());
+            Assert.False(decoder.HasMessage);
+            decoder.Decode(new PingRequest(Amp).Encode());
+            Assert.IsType<PingRequest>(decoder.Dequeue());
+        }
+
+        [Fact]
         public void JsonResponseWithUnknownCmdIsInvalid()
         {
             var frame = RawFrame(ZensaniaMessageType.JsonResponse, Encoding.ASCII.GetBytes("{\"cmd\":\"dsp_teleport\"}"));
@@ -108,6 +144,14 @@ namespace Tests
 
             var payload = JsonPayload(Assert.IsType<DspDelayResponse>(Assert.Single(Decode(frame))));
             Assert.Equal((10.0, 4.3731), ((double)payload["ms_left"], (double)payload["ms_right"]));
+        }
+
+        [Fact]
+        public void DspGainResponseOfTheFirstBlockKeepsItsCommandWhenEncodedAgain()
+        {
+            var frame = RawFrame(ZensaniaMessageType.JsonResponse, Encoding.ASCII.GetBytes("{\"cmd\":\"dsp_gain_0_1\",\"level\":3}"));
+
+            Assert.Equal("dsp_gain_0_1", (string)JsonPayload(Assert.IsType<DspGainResponse>(Assert.Single(Decode(frame))))["cmd"]);
         }
 
         [Fact]

@@ -43,6 +43,14 @@ namespace Tests
             Assert.Equal((7, "Kitchen", UnitType.Amp200, 5), (decoded.Address, decoded.Name, decoded.Destination.Type, decoded.Destination.Address));
         }
 
+        [Fact]
+        public void DspGainOfEachBlockSendsThatBlocksCommand()
+        {
+            var commands = new[] { DspFilterBlock.Block1, DspFilterBlock.Block2 }.Select(b => (string)JsonPayload(new DspGain(Amp, b, 3))["cmd"]);
+
+            Assert.Equal(new[] { "dsp_gain_0_1", "dsp_gain_2_3" }, commands);
+        }
+
         [Theory]
         [InlineData("peaking", 1000, 0, 1, 8388608, -15614625, 7360755, 15614625, -7360755)]
         [InlineData("lowshelf", 100, 6, 1, 8415601, -16646055, 8232468, 16646557, -8258959)]

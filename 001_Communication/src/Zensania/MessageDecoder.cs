@@ -665,8 +665,18 @@ namespace Communication.Zensania
         {
             var msg = messageBuffer.SubArray(0, length).ToArray();
 
-            var parts = GetParts(msg);
-            CreateMessageAux(parts, onCreated);
+            // A frame too short for its length byte or its type, such as a read-volume frame with
+            // one payload byte, becomes an InvalidResponse.
+            try
+            {
+                var parts = GetParts(msg);
+                CreateMessageAux(parts, onCreated);
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e, "error during handling of message");
+                onCreated(new Messages.InvalidResponse("Error during handling of message", msg));
+            }
         }
 
         /// <summary>
@@ -706,8 +716,9 @@ namespace Communication.Zensania
                 void verifyChecksum()
                 {
                     var expected = current;
-                    // The last argument is treated as a count, so the range starts at index 1 and
-                    // excludes the checksum byte that has just been stored at currentMessageIndex.
+                    // The last argument is the end index, which is not summed, so the range starts at
+                    // index 1 and excludes the checksum byte that has just been stored at
+                    // currentMessageIndex.
                     var computedChecksum = Checksum.Calculate(currentMessage, 1, currentMessageIndex);
                     if (expected != computedChecksum)
                     {
@@ -780,9 +791,9 @@ namespace Communication.Zensania
                             // checksum index must stay below 255.
                             var lengthOffset = currentMessage[1];
                             // Only this path and the escape path end a frame. Header bytes never
-                            // end one, so a length below 4 cannot end the frame at the expected
-                            // place.
-                            var end = currentMessageIndex == lengthOffset + 1;
+                            // end one, so a length below 4 ends the frame at the first payload
+                            // byte, and a length above 252 at the last byte of the buffer.
+                            var end = currentMessageIndex >= Math.Min(lengthOffset + 1, currentMessage.Length - 1);
                             if (end)
                             {
                                 verifyChecksum();
@@ -804,7 +815,7 @@ namespace Communication.Zensania
                                 decoderState = currentMessageIndex < lastHeaderIndex ? DecoderState.Header : DecoderState.Payload;
                                 currentMessage[currentMessageIndex] = current;
                                 var lengthOffset = currentMessage[1];
-                                var end = currentMessageIndex == lengthOffset + 1;
+                                var end = currentMessageIndex >= Math.Min(lengthOffset + 1, currentMessage.Length - 1);
                                 if (end)
                                 {
                                     verifyChecksum();
@@ -818,7 +829,8 @@ namespace Communication.Zensania
                             }
 
                             {
-                                receivedMessages.Enqueue(InvalidResponse("Incomplete", currentMessage, currentMessageIndex));
+                                // The bytes written so far end before currentMessageIndex.
+                                receivedMessages.Enqueue(InvalidResponse("Incomplete", currentMessage, currentMessageIndex - 1));
                                 currentMessage[0] = 0xF0;
                                 currentMessage[1] = current;
                                 currentMessageIndex = 2;

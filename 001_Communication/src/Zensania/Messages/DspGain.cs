@@ -16,9 +16,8 @@ namespace Communication.Zensania.Messages
 		{
 			get
 			{
-				// None selects the Block1 command and every other block value selects Block2, so
-				// Block1 and Block2 both encode as Block2.
-				if (this.block == DspFilterBlock.None)
+				// Block2 selects the Block2 command, and None and Block1 select Block1.
+				if (this.block != DspFilterBlock.Block2)
 				{
 					return JsonCommandType.DspGainBlock1;
 				}

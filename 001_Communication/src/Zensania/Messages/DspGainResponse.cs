@@ -19,8 +19,8 @@ namespace Communication.Zensania.Messages
 		{
 			get
 			{
-				// Same mapping as DspGain: None gives Block1, any other block gives Block2.
-				if (this.block == DspFilterBlock.None)
+				// Same mapping as DspGain: Block2 gives Block2, None and Block1 give Block1.
+				if (this.block != DspFilterBlock.Block2)
 				{
 					return JsonCommandType.DspGainBlock1;
 				}

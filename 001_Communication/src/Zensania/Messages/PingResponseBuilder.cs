@@ -32,9 +32,13 @@ namespace Communication.Zensania.Messages
                 var name = Encoding.ASCII.GetString(payload, 0, firstZero);
                 var groups = ParseGroups(payload, firstZero + 1);
                 
-                // A single group keeps the original destination; several groups each get their own
-                // channel.
-                if (groups.Count() == 1)
+                // No complete group gives a single reply with the name and no group. A single group
+                // keeps the original destination; several groups each get their own channel.
+                if (!groups.Any())
+                {
+                    responses.Add(GetBaseResponse(d, name));
+                }
+                else if (groups.Count() == 1)
                 {
                     // 1 response
                     var capabilities = GetBaseCapabilities(d.Type);
