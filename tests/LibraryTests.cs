@@ -42,11 +42,23 @@ namespace Tests
             Assert.Equal(Math.Pow(10, 6 / 20.0), (c.B0 + c.B1 + c.B2) / (1 - c.A1 - c.A2), 9);
         }
 
-        [Fact]
-        public void ImporterReadsOneBandPerFilterLineInTheCurrentCulture()
+        [Theory]
+        [InlineData(EqualizerType.Bandpass, 10000, 0.31997188865063836, 0.0, -0.31997188865063836, 0.35200845284462484, -0.36005622269872334)]
+        [InlineData(EqualizerType.Bandstop, 10000, 0.6800281113493617, -0.35200845284462484, 0.6800281113493617, 0.35200845284462484, -0.36005622269872334)]
+        [InlineData(EqualizerType.ButterworthLp, 1000, 0.003916126660547383, 0.007832253321094766, 0.003916126660547383, 1.815341082704568, -0.8310055893467576)]
+        public void FixedShapeBandCoefficients(EqualizerType type, double frequency, params double[] expected)
+        {
+            // 0 dB at 48 kHz: one octave for the band filters, Q 1/√2 for Butterworth; q is ignored.
+            AssertClose(expected, new Equalizer().ComputeCoefficients(0, frequency, 5, type));
+        }
+
+        [Theory]
+        [InlineData("da-DK")]
+        [InlineData("en-US")]
+        public void ImporterReadsOneBandPerFilterLineWithDecimalCommasInAnyCulture(string name)
         {
             var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+            CultureInfo.CurrentCulture = new CultureInfo(name);
             try
             {
                 var text = "Filter Settings file\nFilter 1: ON PK Fc 1000 Hz Gain -3,5 dB Q 1,41\nFilter 2: ON LS Fc 120 Hz Gain 4,0 dB Q 0,71\n";

@@ -89,9 +89,9 @@ namespace Communication.Audio
                     b2 = (1 + Math.Cos(w0)) * (linearGain / 2);
                     break;
                 case EqualizerType.Bandpass:
-                    // Ignores q. At 1000 Hz, w0/sin(w0) ≈ 1.0029, so alpha ≈ 0.1305·sinh(0.3456) ≈
+                    // Ignores q. At 1000 Hz, w0/sin(w0) ≈ 1.0029, so alpha ≈ 0.1305·sinh(0.3476) ≈
                     // 0.046. At 0 Hz the ratio is 0/0 and the result is NaN.
-                    alpha = Math.Sin(w0) * Math.Sinh(Math.Log(2) / (2 * bandwidth * w0 / Math.Sin(w0)));
+                    alpha = Math.Sin(w0) * Math.Sinh(Math.Log(2) / 2 * bandwidth * w0 / Math.Sin(w0));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
@@ -100,7 +100,7 @@ namespace Communication.Audio
                     b2 = -alpha * linearGain;
                     break;
                 case EqualizerType.Bandstop:
-                    alpha = Math.Sin(w0) * Math.Sinh(Math.Log(2) / (2 * bandwidth * w0 / Math.Sin(w0)));
+                    alpha = Math.Sin(w0) * Math.Sinh(Math.Log(2) / 2 * bandwidth * w0 / Math.Sin(w0));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
@@ -109,8 +109,8 @@ namespace Communication.Audio
                     b2 = (1) * linearGain;
                     break;
                 case EqualizerType.ButterworthLp:
-                    // Ignores q: alpha = sin(w0)/(2·√2), the same as q = √2.
-                    alpha = Math.Sin(w0) / 2 * (1 / Math.Sqrt(2));
+                    // Ignores q: alpha = sin(w0)/√2, the same as q = 1/√2.
+                    alpha = Math.Sin(w0) / (2 * (1 / Math.Sqrt(2)));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
@@ -119,7 +119,7 @@ namespace Communication.Audio
                     b2 = ((1 - Math.Cos(w0)) * linearGain) / 2;
                     break;
                 case EqualizerType.ButterworthHp:
-                    alpha = Math.Sin(w0) / 2 * (1 / Math.Sqrt(2));
+                    alpha = Math.Sin(w0) / (2 * (1 / Math.Sqrt(2)));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
@@ -128,8 +128,8 @@ namespace Communication.Audio
                     b2 = ((1 + Math.Cos(w0)) * linearGain) / 2;
                     break;
                 case EqualizerType.BesselLp:
-                    // Ignores q: alpha = sin(w0)/(2·√3), the same as q = √3.
-                    alpha = Math.Sin(w0) / 2 * (1 / Math.Sqrt(3));
+                    // Ignores q: alpha = sin(w0)·√3/2, the same as q = 1/√3.
+                    alpha = Math.Sin(w0) / (2 * (1 / Math.Sqrt(3)));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
@@ -138,7 +138,7 @@ namespace Communication.Audio
                     b2 = ((1 - Math.Cos(w0)) * linearGain) / 2;
                     break;
                 case EqualizerType.BesselHp:
-                    alpha = Math.Sin(w0) / 2 * (1 / Math.Sqrt(3));
+                    alpha = Math.Sin(w0) / (2 * (1 / Math.Sqrt(3)));
                     a0 = 1 + alpha;
                     a1 = -2 * Math.Cos(w0);
                     a2 = 1 - alpha;
