@@ -1,8 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 
 using Communication;
 using Communication.Zensania;
+using Communication.Zensania.Messages;
 
 using Xunit;
 
@@ -22,6 +27,33 @@ namespace Tests
                 await service.Post("connect-ip", new { });
 
             service.WaitFor(e => (string)e["type"] == "connectionlost");
+            using var again = TestProcess.Device();
+            await service.Post("connect-ip", new { });
+            await service.Post("ping", new { destination = new { port = -1, type = 2, address = 4 } });
+            service.Answer("PingResponse", 4);
+        }
+
+        [Fact]
+        public void TransportHandedToTheBusDeliversWhatTheUnitSentBeforeAndAfter()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var broadcaster = new MessageBroadcaster();
+            var pings = new List<PingRequest>();
+            broadcaster.SubscribeToZensania<PingRequest>("PingRequest", p => { lock (pings) pings.Add(p); });
+            var transport = new IpTransport(broadcaster);
+            transport.Init(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+            using var unit = listener.AcceptTcpClient();
+
+            unit.GetStream().Write(new PingRequest(new Destination(OutputZone.None, UnitType.Amp200, new UnitAddress(1))).Encode());
+            Thread.Sleep(300);
+            var bus = new MessageBus(broadcaster);
+            bus.InitCustomTransport(transport);
+            unit.GetStream().Write(new PingRequest(new Destination(OutputZone.None, UnitType.Amp200, new UnitAddress(2))).Encode());
+
+            Assert.Contains(2, TestProcess.Eventually(() => { lock (pings) return pings.Select(p => p.Destination.Address).ToArray(); }, a => a.Contains(2)));
+            bus.Disconnect();
+            listener.Stop();
         }
 
         [Fact]

@@ -1,5 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Ports;
+using System.Threading;
 using System.Threading.Tasks;
+
+using Communication;
+using Communication.Zensania;
 
 using Xunit;
 
@@ -14,8 +21,10 @@ namespace Tests
             using var pty = new TestProcess("socat", "pty,raw,echo=0,link=/tmp/bus-app", "pty,raw,echo=0,link=/tmp/bus-dev");
             TestProcess.Eventually(() => File.Exists("/tmp/bus-app") && File.Exists("/tmp/bus-dev"), linked => linked);
             using var device = TestProcess.Device("/tmp/bus-dev", "115200");
+            using var ipDevice = TestProcess.Device();
             using var service = new ServiceWithEvents();
 
+            await service.Post("connect-ip", new { });
             await service.Post("connect", new { port = "/tmp/bus-app", baudRate = 115200 });
             await service.Post("cpvstartup", new { baudRateBus = 19200 });
             Assert.Equal(3, device.WaitFor(l => l == "in  text BAUD19200", 3).Length);
@@ -23,6 +32,43 @@ namespace Tests
             await service.Post("ping", new { destination = new { port = -1, type = 2, address = 9 } });
             Assert.Equal("BusDevice", (string)service.Answer("PingResponse", 9)["name"]);
             await service.Post("disconnect", new { });
+        }
+
+        [Fact]
+        public void SerialTransportDropsBytesWithNoHandlerAndASecondReceiveLoopFailsVisibly()
+        {
+            // Links that a killed socat left behind would pass the wait before the new ones exist.
+            File.Delete("/tmp/tr-a");
+            File.Delete("/tmp/tr-b");
+            using var pty = new TestProcess("socat", "pty,raw,echo=0,link=/tmp/tr-a", "pty,raw,echo=0,link=/tmp/tr-b");
+            TestProcess.Eventually(() => File.Exists("/tmp/tr-a") && File.Exists("/tmp/tr-b"), linked => linked);
+            var broadcaster = new MessageBroadcaster();
+            var lost = 0;
+            broadcaster.Subscribe(m => { if (m.Type == "connectionlost") Interlocked.Increment(ref lost); });
+            using var first = new SerialPortTransport(broadcaster);
+            first.Init("/tmp/tr-a", 115200);
+            var received = new List<byte>();
+            EventHandler<byte[]> handler = (sender, data) => { lock (received) received.AddRange(data); };
+            byte[] Received(int count) => TestProcess.Eventually(() => { lock (received) return received.ToArray(); }, r => r.Length >= count);
+            using (var unit = new SerialPort("/tmp/tr-b"))
+            {
+                unit.Open();
+                first.DataReceived += handler;
+                unit.Write(new byte[] { 1 }, 0, 1);
+                Received(1);
+                first.DataReceived -= handler;
+                unit.Write(new byte[] { 2 }, 0, 1);
+                Thread.Sleep(300);
+                first.DataReceived += handler;
+                unit.Write(new byte[] { 3 }, 0, 1);
+                Assert.Equal(new byte[] { 1, 3 }, Received(2));
+            }
+
+            using var second = new SerialPortTransport(broadcaster);
+            second.Init("/tmp/tr-b", 115200);
+            Assert.False(TestProcess.Eventually(() => second.Connected, connected => !connected));
+            Assert.Equal(1, lost);
+            Assert.True(first.Connected);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Communication.Zensania
     /// </summary>
     public class IpTransport : IMessageTransport, IDisposable
     {
-        private static readonly ILog Logger = LogProvider.For<SerialPortTransport>();
+        private static readonly ILog Logger = LogProvider.For<IpTransport>();
         public event EventHandler<byte[]> DataReceived;
         public bool Connected => conn?.Connected ?? false;
 
@@ -75,6 +75,12 @@ namespace Communication.Zensania
                         // failed read does.
                         if (l == 0)
                             throw new EndOfStreamException("The peer closed the connection");
+                        // Copies only the bytes read, so handlers never see stale data left in the
+                        // reused 256-byte buffer.
+                        data = buffer.SubArray(0, (int)l);
+                        // Bytes that come before a handler is attached are dropped; a handler that
+                        // throws ends the link as a failed read does.
+                        DataReceived?.Invoke(this, data);
                     }
                     catch (Exception e)
                     {
@@ -83,13 +89,10 @@ namespace Communication.Zensania
                         // published only for unrequested failures.
                         if (!token.IsCancellationRequested)
                             messageBroadcaster.Publish(new ConnectionLostMessage());
+                        // Closing the client makes Connected false, so a later Init connects again.
+                        Dispose();
                         break;
                     }
-                    // Copies only the bytes read, so handlers never see stale data left in the
-                    // reused 256-byte buffer.
-                    data = buffer.SubArray(0, (int)l);
-                    // Throws if no handler is attached, which ends the receive loop.
-                    DataReceived(this, data);
                 }
                 else
                 {

@@ -31,41 +31,42 @@ namespace Communication.Zensania
         {
             if (bus != null)
             {
-                // The current transport must be a SerialPortTransport, or this cast throws. A port
-                // that is still connected is kept.
-                if (((SerialPortTransport)bus).Connected)
+                // A serial port that is still connected is kept.
+                if (bus is SerialPortTransport serial && serial.Connected)
                 {
                     return;
                 }
                 else
                 {
-                    // A dropped port is released and unhooked before a new one is created.
+                    // A dropped port or another transport is released and unhooked before a new one
+                    // is created.
                     Disconnect();
                 }
             }
 
             var transport = new SerialPortTransport(broadcaster);
+            // Hooked before Init, so bytes the unit sends as soon as the port opens are decoded.
+            transport.DataReceived += Bus_DataReceived;
             transport.Init(comPort, baudRate);
 
             bus = transport;
-
-            bus.DataReceived += Bus_DataReceived;
         }
 
         public void InitIpConnection(IPAddress address, int port)
         {
             // Returns early only while an existing IP link reports Connected.
-            if (bus != null && ((IpTransport)bus).Connected)
+            if (bus is IpTransport ip && ip.Connected)
             {
                 return;
             }
+            // A dropped link or another transport is released and unhooked first.
+            Disconnect();
 
             var transport = new IpTransport(broadcaster);
+            transport.DataReceived += Bus_DataReceived;
             transport.Init(address, port);
 
             bus = transport;
-
-            bus.DataReceived += Bus_DataReceived;
         }
 
         private static readonly ILog Logger = LogProvider.For<MessageBus>();
@@ -97,7 +98,9 @@ namespace Communication.Zensania
 
         public void InitCustomTransport(IMessageTransport customBus)
         {
+            Disconnect();
             bus = customBus;
+            bus.DataReceived += Bus_DataReceived;
         }
 
         public void Send(ZensaniaMessage msg)

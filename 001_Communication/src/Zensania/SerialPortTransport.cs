@@ -56,7 +56,14 @@ namespace Communication.Zensania
                 _port.Dispose();
                 Logger.Debug("Port disposed");
             });
-            Task.Run(()=> Receiver(cancel.Token));
+            // A receive loop that throws, such as a second one, is logged, reported as a lost
+            // connection and closes the port, so the link is not shown as working.
+            Task.Run(()=> Receiver(cancel.Token)).ContinueWith(t =>
+            {
+                Logger.Error(t.Exception, "Receive loop failed");
+                messageBroadcaster.Publish(new ConnectionLostMessage());
+                Dispose();
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public bool Connected => _port?.IsOpen ?? false;
@@ -69,15 +76,19 @@ namespace Communication.Zensania
         /// </summary>
         async Task Receiver(CancellationToken token)
         {                        
-            if(locked)
+            lock (receiveLock)
             {
-                Logger.Debug("Multiple threads accessing receive()");
-                throw new Exception("Multiple threads accessing receive()");
-            }
+                if(locked)
+                {
+                    Logger.Debug("Multiple threads accessing receive()");
+                    throw new Exception("Multiple threads accessing receive()");
+                }
 
-            locked = true;
+                locked = true;
+            }
             byte[] buffer = new byte[256];
-            while (true)
+            // A port disposed between two reads ends the loop too.
+            while (!token.IsCancellationRequested)
             {
                 if (_port != null && _port.IsOpen)
                 {
@@ -88,6 +99,12 @@ namespace Communication.Zensania
                         // Closing the port on cancellation makes this read fail, which ends the
                         // loop.
                         l = await _port.BaseStream.ReadAsync(buffer, 0, 256, token);
+                        // Copies only the bytes read, so handlers never see stale data left in the
+                        // reused 256-byte buffer.
+                        data = buffer.SubArray(0, (int)l);
+                        // Bytes that come before a handler is attached are dropped; a handler that
+                        // throws ends the link as a failed read does.
+                        DataReceived?.Invoke(this, data);
                     }
                     catch(Exception e)
                     {
@@ -96,12 +113,10 @@ namespace Communication.Zensania
                         // published only for unrequested failures.
                         if (!token.IsCancellationRequested)
                             messageBroadcaster.Publish(new ConnectionLostMessage());
+                        // Closing the port makes Connected false, so a later Init opens it again.
+                        Dispose();
                         break;
                     }
-                    // Copies only the bytes read, so handlers never see stale data left in the
-                    // reused 256-byte buffer.
-                    data = buffer.SubArray(0, (int)l);
-                    DataReceived(this, data);
                 }
                 else
                 {
@@ -109,7 +124,8 @@ namespace Communication.Zensania
                 }
             }
 
-            // Reached only after a read fails, which lets a later Init start a new receive loop.
+            // Reached after a read fails or the port is disposed, which lets a later Init start a
+            // new receive loop.
             locked = false;
         }
 
