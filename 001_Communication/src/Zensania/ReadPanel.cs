@@ -73,9 +73,12 @@ namespace Communication.Zensania
         /// </summary>
         public void Finish()
         {
-            finished = true;
-            unsubscribe?.Invoke();
-            timer.Stop();
+            lock (timerLock)
+            {
+                finished = true;
+                unsubscribe?.Invoke();
+                timer.Stop();
+            }
         }
     }
     
