@@ -41,8 +41,8 @@ namespace SerialPortUtils
                 var otherPorts = portNames.Select(name => 
                 {
                     // Captions usually end with the port name in brackets, for example "USB Serial
-                    // Port (COM3)".
-                    ManagementObject port = data.FirstOrDefault(pp => pp["Caption"].ToString().Contains(name));
+                    // Port (COM3)", so COM1 does not match the caption of COM12.
+                    ManagementObject port = data.FirstOrDefault(pp => pp["Caption"].ToString().Contains($"({name})"));
 
                     // The adapter's port shows the adapter description. A port with no matching
                     // device falls back to its bare name.
@@ -60,11 +60,11 @@ namespace SerialPortUtils
             // Matches vendor 10C4 together with either product EA63 or a bus-reported description
             // of "ZENSANIA-USB".
             var zensaniaAdapterCaption = (string)data.FirstOrDefault(p => p["DeviceID"].ToString().Contains("VID_10C4") && (p["DeviceID"].ToString().Contains("PID_EA63") || GetBusReportedDeviceDesc(p) == "ZENSANIA-USB"))?["Caption"];
-            var zensaniaAdapterName = portNames.FirstOrDefault(n => zensaniaAdapterCaption?.Contains(n) ?? false);
+            var zensaniaAdapterName = portNames.FirstOrDefault(n => zensaniaAdapterCaption?.Contains($"({n})") ?? false);
             var zensaniaAdapterDesc = $"ZENSANIA Adapter ({zensaniaAdapterName})";
 
-            // Returns null when the adapter is absent or none of the port names appear in its
-            // caption.
+            // Returns null when the adapter is absent or none of the port names appear in brackets
+            // in its caption.
             return zensaniaAdapterName != null ? new DetectionResult(zensaniaAdapterName, zensaniaAdapterDesc) : null;
         }
 
