@@ -21,8 +21,8 @@ namespace App
         [HttpPost]
         public FileResult ExportSyscon([FromBody] DownloadRequest req)
         {
-            // The text is sent as ASCII bytes unchanged, so it is not checked to be JSON.
-            return File(Encoding.ASCII.GetBytes(req.Content), "application/json"); 
+            // The text is sent as UTF-8 bytes unchanged, so it is not checked to be JSON.
+            return File(Encoding.UTF8.GetBytes(req.Content), "application/json"); 
         }
 
         [Route("exportmultiple")]
@@ -42,8 +42,7 @@ namespace App
                     var entry = archive.CreateEntry(keyPair.Key + ".json");
                     using (var stream = entry.Open())
                     {
-                        // ASCII encoding turns any non-ASCII character into '?'.
-                        byte[] toWrite = Encoding.ASCII.GetBytes(keyPair.Value);
+                        byte[] toWrite = Encoding.UTF8.GetBytes(keyPair.Value);
                         stream.Write(toWrite, 0, toWrite.Length);
                     }
                 }
