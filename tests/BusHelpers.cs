@@ -46,6 +46,19 @@ namespace Tests
             return device;
         }
 
+        /// <summary>
+        /// socat's pty pair, linked at a and b. Links that a killed socat left behind are removed
+        /// first, or the wait would pass before the new ones exist.
+        /// </summary>
+        public static TestProcess PtyPair(string a, string b)
+        {
+            File.Delete(a);
+            File.Delete(b);
+            var pty = new TestProcess("socat", $"pty,raw,echo=0,link={a}", $"pty,raw,echo=0,link={b}");
+            Eventually(() => File.Exists(a) && File.Exists(b), linked => linked);
+            return pty;
+        }
+
         public string[] WaitFor(Func<string, bool> match, int count = 1)
         {
             var found = Eventually(() => { lock (lines) return lines.Where(match).ToArray(); }, f => f.Length >= count);

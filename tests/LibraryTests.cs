@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Text;
@@ -86,8 +85,7 @@ namespace Tests
         [Fact]
         public async Task SendCommandWritesALineAndReadsTheAnswerLine()
         {
-            using var pty = new TestProcess("socat", "pty,raw,echo=0,link=/tmp/ext-a", "pty,raw,echo=0,link=/tmp/ext-b");
-            TestProcess.Eventually(() => File.Exists("/tmp/ext-a") && File.Exists("/tmp/ext-b"), linked => linked);
+            using var pty = TestProcess.PtyPair("/tmp/ext-a", "/tmp/ext-b");
             using var port = new SerialPort("/tmp/ext-a") { NewLine = "\r\n" };
             using var unit = new SerialPort("/tmp/ext-b");
             port.Open();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.IO.Ports;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,8 +17,7 @@ namespace Tests
         [Fact]
         public async Task CpvStartupAndPingGoOverTheSerialLine()
         {
-            using var pty = new TestProcess("socat", "pty,raw,echo=0,link=/tmp/bus-app", "pty,raw,echo=0,link=/tmp/bus-dev");
-            TestProcess.Eventually(() => File.Exists("/tmp/bus-app") && File.Exists("/tmp/bus-dev"), linked => linked);
+            using var pty = TestProcess.PtyPair("/tmp/bus-app", "/tmp/bus-dev");
             using var device = TestProcess.Device("/tmp/bus-dev", "115200");
             using var ipDevice = TestProcess.Device();
             using var service = new ServiceWithEvents();
@@ -37,11 +35,7 @@ namespace Tests
         [Fact]
         public void SerialTransportDropsBytesWithNoHandlerAndASecondReceiveLoopFailsVisibly()
         {
-            // Links that a killed socat left behind would pass the wait before the new ones exist.
-            File.Delete("/tmp/tr-a");
-            File.Delete("/tmp/tr-b");
-            using var pty = new TestProcess("socat", "pty,raw,echo=0,link=/tmp/tr-a", "pty,raw,echo=0,link=/tmp/tr-b");
-            TestProcess.Eventually(() => File.Exists("/tmp/tr-a") && File.Exists("/tmp/tr-b"), linked => linked);
+            using var pty = TestProcess.PtyPair("/tmp/tr-a", "/tmp/tr-b");
             var broadcaster = new MessageBroadcaster();
             var lost = 0;
             broadcaster.Subscribe(m => { if (m.Type == "connectionlost") Interlocked.Increment(ref lost); });
