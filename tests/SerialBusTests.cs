@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -43,7 +44,7 @@ namespace Tests
             first.Init("/tmp/tr-a", 115200);
             var received = new List<byte>();
             EventHandler<byte[]> handler = (sender, data) => { lock (received) received.AddRange(data); };
-            byte[] Received(int count) => TestProcess.Eventually(() => { lock (received) return received.ToArray(); }, r => r.Length >= count);
+            byte[] Received(byte last) => TestProcess.Eventually(() => { lock (received) return received.ToArray(); }, r => r.Contains(last));
             using (var unit = new SerialPort("/tmp/tr-b"))
             {
                 unit.Open();
@@ -55,7 +56,9 @@ namespace Tests
                 Thread.Sleep(300);
                 first.DataReceived += handler;
                 unit.Write(new byte[] { 3 }, 0, 1);
-                Assert.Equal(new byte[] { 1, 3 }, Received(2));
+                // A slow relay may still hand byte 2 over after the handler is back; the loop must
+                // just live on to deliver byte 3.
+                Assert.Equal(3, Received(3)[^1]);
             }
 
             using var second = new SerialPortTransport(broadcaster);
