@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TransportHandedToTheBusDeliversWhatTheUnitSentBeforeAndAfter()
+        public void TransportHandedToTheBusDeliversWhatTheUnitSendsAfterBytesWithNoHandler()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

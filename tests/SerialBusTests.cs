@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SerialTransportDropsBytesWithNoHandlerAndASecondReceiveLoopFailsVisibly()
+        public void SerialTransportReceivesOnAfterBytesWithNoHandlerAndASecondReceiveLoopFailsVisibly()
         {
             using var pty = TestProcess.PtyPair("/tmp/tr-a", "/tmp/tr-b");
             var broadcaster = new MessageBroadcaster();
