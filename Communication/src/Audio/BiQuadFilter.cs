@@ -3,25 +3,24 @@ using System;
 namespace Communication.Audio
 {
     /// <summary>
-    /// One biquad section from the Audio EQ Cookbook, normalised by the cookbook's a0. The fields
-    /// a0 to a2 hold the feed-forward terms b0 to b2, and a3 and a4 hold the feedback terms a1
-    /// and a2.
+    /// One biquad section from the Audio EQ Cookbook, normalised by the cookbook's a0: b0 to b2
+    /// are the feed-forward terms, and a1 and a2 the feedback terms.
     /// </summary>
     public class BiQuadFilter
     {
-        public double a0;
+        public double b0;
+        public double b1;
+        public double b2;
         public double a1;
         public double a2;
-        public double a3;
-        public double a4;
 
-        private BiQuadFilter(double b0, double b1, double b2, double aa0, double aa1, double aa2)
+        private BiQuadFilter(double b0, double b1, double b2, double a0, double a1, double a2)
         {
-            a0 = b0 / aa0;
-            a1 = b1 / aa0;
-            a2 = b2 / aa0;
-            a3 = aa1 / aa0;
-            a4 = aa2 / aa0;
+            this.b0 = b0 / a0;
+            this.b1 = b1 / a0;
+            this.b2 = b2 / a0;
+            this.a1 = a1 / a0;
+            this.a2 = a2 / a0;
         }
 
         public static BiQuadFilter LowShelf(float sampleRate, double frequency, double shelfSlope, double dbGain)

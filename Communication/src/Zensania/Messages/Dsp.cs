@@ -267,14 +267,12 @@ namespace Communication.Zensania.Messages
                     throw new Exception($"Unknown filter type: {t}");
             }
 
-            // The biquad's a0 to a2 fields hold the feed-forward terms b0 to b2, and its a3 and a4
-            // fields hold the feedback terms.
-            b0 = bq.a0;
-            b1 = bq.a1;
-            b2 = bq.a2;
+            b0 = bq.b0;
+            b1 = bq.b1;
+            b2 = bq.b2;
             //We have to inverse the sign of the coeffiecients that the dsp uses for iir filtering
-            a1 = -1 * bq.a3;
-            a2 = -1 * bq.a4;
+            a1 = -1 * bq.a1;
+            a2 = -1 * bq.a2;
         }
 
         protected override JsonCommandType CommandType => JsonCommandType.DspEq;
@@ -330,12 +328,12 @@ namespace Communication.Zensania.Messages
                     throw new Exception($"Unknown filter type: {t}");
             }
 
-            b0 = bq.a0;
-            b1 = bq.a1;
-            b2 = bq.a2;
+            b0 = bq.b0;
+            b1 = bq.b1;
+            b2 = bq.b2;
             //We have to inverse the sign of the coeffiecients that the dsp uses for iir filtering
-            a1 = -1 * bq.a3;
-            a2 = -1 * bq.a4;
+            a1 = -1 * bq.a1;
+            a2 = -1 * bq.a2;
         }
 
         protected override JsonCommandType CommandType => JsonCommandType.DspEqParametric;
@@ -394,12 +392,12 @@ namespace Communication.Zensania.Messages
             this.block = block;
             // Negating only the feed-forward terms flips the output polarity without changing the
             // filter's poles.
-            b0 = phase == 0 ? bq.a0 : -1 * bq.a0;
-            b1 = phase == 0 ? bq.a1 : -1 * bq.a1;
-            b2 = phase == 0 ? bq.a2 : -1 * bq.a2;
+            b0 = phase == 0 ? bq.b0 : -1 * bq.b0;
+            b1 = phase == 0 ? bq.b1 : -1 * bq.b1;
+            b2 = phase == 0 ? bq.b2 : -1 * bq.b2;
             //We have to inverse the sign of the coeffiecients that the dsp uses for iir filtering
-            a1 = -1 * bq.a3;
-            a2 = -1 * bq.a4;
+            a1 = -1 * bq.a1;
+            a2 = -1 * bq.a2;
         }
 
         protected override JsonCommandType CommandType
