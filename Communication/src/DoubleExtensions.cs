@@ -6,7 +6,7 @@ namespace Communication
 
         public static int ToFixed(this double input)
         {
-            return (int)((double)input * SHIFT);
+            return (int)(input * SHIFT);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace Communication.Zensania
                             throw new EndOfStreamException("The peer closed the connection");
                         // Copies only the bytes read, so handlers never see stale data left in the
                         // reused 256-byte buffer.
-                        data = buffer.SubArray(0, (int)l);
+                        data = buffer.SubArray(0, l);
                         // Bytes that come before a handler is attached are dropped; a handler that
                         // throws ends the link as a failed read does.
                         DataReceived?.Invoke(this, data);

@@ -111,7 +111,7 @@ namespace Communication.Zensania
             buffer[1] = (byte)(payloadData.Length + 1 + 3);
             buffer[2] = (byte)Destination.Type;
             buffer[3] = (byte)Destination.Address;
-            buffer[4] = (byte)this.MessageIdentifier;
+            buffer[4] = this.MessageIdentifier;
 
             for (int i = 0; i < payloadData.Length; i++)
             {

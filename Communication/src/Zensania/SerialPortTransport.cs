@@ -101,7 +101,7 @@ namespace Communication.Zensania
                         l = await _port.BaseStream.ReadAsync(buffer, 0, 256, token);
                         // Copies only the bytes read, so handlers never see stale data left in the
                         // reused 256-byte buffer.
-                        data = buffer.SubArray(0, (int)l);
+                        data = buffer.SubArray(0, l);
                         // Bytes that come before a handler is attached are dropped; a handler that
                         // throws ends the link as a failed read does.
                         DataReceived?.Invoke(this, data);
@@ -141,7 +141,7 @@ namespace Communication.Zensania
                 if (_port != null && _port.IsOpen)
                 {
                     var l = await _port.BaseStream.ReadAsync(buffer, 0, 256);
-                    return buffer.SubArray(0, (int)l);
+                    return buffer.SubArray(0, l);
                 }
                 else
                 {

@@ -36,9 +36,9 @@ namespace Communication.Zensania.Messages
       // Byte 24 is the mapping count, so entries start at 25; a count of 3 reads bytes 25, 26 and
       // 27.
       byte num = payload[24];
-      this.Mapping = new int[(int) num];
-      for (int index = 0; index < (int) num; ++index)
-        this.Mapping[index] = (int) payload[25 + index];
+      this.Mapping = new int[num];
+      for (int index = 0; index < num; ++index)
+        this.Mapping[index] = payload[25 + index];
     }
 
     /// <summary>
@@ -64,10 +64,10 @@ namespace Communication.Zensania.Messages
       this.Volume = volume;
       this.mute = mute;
       this.direction = direction;
-      this.BaudRate = (int) baudRate;
+      this.BaudRate = baudRate;
       this.maxVolumeRef = maxVolume;
       this.Name = name;
-      this.Capabilities = (int) capabilities;
+      this.Capabilities = capabilities;
       this.Mapping = mapping;
       // Mute is written back inverted, 0 for muted and 1 for unmuted, matching how Muted reads it.
       this.payload = new byte[1]
@@ -91,7 +91,7 @@ namespace Communication.Zensania.Messages
       }).Concat(new byte[1]
       {
         (byte) this.Mapping.Length
-      }).Concat<byte>(((IEnumerable<int>) this.Mapping).Select<int, byte>((Func<int, byte>) (m => (byte) m))).ToArray<byte>();
+      }).Concat(this.Mapping.Select(m => (byte) m)).ToArray();
     }
 
     public byte Id { get; }
@@ -103,11 +103,11 @@ namespace Communication.Zensania.Messages
     /// <summary>
     /// On the wire 0 means muted, so any nonzero byte reads as not muted.
     /// </summary>
-    public bool Muted => this.mute == (byte) 0;
+    public bool Muted => this.mute == 0;
 
     public PortDirection Direction => (PortDirection) this.direction;
 
-    public int MaxVolume => (int) this.maxVolumeRef;
+    public int MaxVolume => this.maxVolumeRef;
 
     public int BaudRate { get; set; }
 

@@ -15,18 +15,18 @@ namespace Communication.Zensania.Messages
     public GetPresetResponse(Destination d, byte[] payload)
       : base(d)
     {
-      this.preset.Id = (int) payload[0];
-      this.preset.Enabled = payload[1] > (byte) 0;
+      this.preset.Id = payload[0];
+      this.preset.Enabled = payload[1] > 0;
       this.preset.Name = payload.SubArray(2, 16).ToAsciiNullTerminated();
-      this.preset.CustomMessageId = (int) payload[18];
+      this.preset.CustomMessageId = payload[18];
       byte count = payload[19];
       // Byte 19 is the mapping length, so the port count sits right after the mapping at 20 +
       // count.
-      this.preset.Mapping = ((IEnumerable<byte>) payload.SubArray(20, (int) count)).Select<byte, int>((Func<byte, int>) (n => (int) n)).ToArray<int>();
-      int index = 20 + (int) count;
+      this.preset.Mapping = payload.SubArray(20, count).Select(n => (int) n).ToArray();
+      int index = 20 + count;
       byte numberOfPorts = payload[index];
       // With 2 mapping entries the port count is at byte 22 and 3 ports take bytes 23 to 34.
-      this.preset.Ports = this.GetPortConfigurations(payload.SubArray(index + 1, (int) numberOfPorts * 4)).ToArray<PortPreset>();
+      this.preset.Ports = this.GetPortConfigurations(payload.SubArray(index + 1, numberOfPorts * 4)).ToArray();
     }
 
     public SysconPreset Preset => this.preset;
@@ -42,10 +42,10 @@ namespace Communication.Zensania.Messages
       {
         PortPreset portPreset = new PortPreset();
         portPreset.Id = index / 4;
-        portPreset.Enabled = payload[index] > (byte) 0;
-        portPreset.Volume = (int) payload[index + 1];
-        portPreset.Muted = MuteStatus.FromSysconValue((int) payload[index + 2]);
-        portPreset.Input = (int) payload[index + 3];
+        portPreset.Enabled = payload[index] > 0;
+        portPreset.Volume = payload[index + 1];
+        portPreset.Muted = MuteStatus.FromSysconValue(payload[index + 2]);
+        portPreset.Input = payload[index + 3];
         portConfigurations.Add(portPreset);
       }
       return portConfigurations;

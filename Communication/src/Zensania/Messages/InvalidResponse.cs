@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -19,7 +18,7 @@ namespace Communication.Zensania.Messages
       this.msg = msg;
     }
 
-    public int[] Raw => ((IEnumerable<byte>) this.msg).Select<byte, int>((Func<byte, int>) (b => (int) b)).ToArray<int>();
+    public int[] Raw => this.msg.Select(b => (int) b).ToArray();
 
     public string Reason => this.reason;
 

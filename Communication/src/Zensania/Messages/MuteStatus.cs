@@ -12,7 +12,7 @@ namespace Communication.Zensania.Messages
     public static MuteStatus FromSysconValue(int muted) => new MuteStatus()
     {
       On = muted == 0,
-      Bypassed = muted == (int) byte.MaxValue
+      Bypassed = muted == byte.MaxValue
     };
 
     /// <summary>

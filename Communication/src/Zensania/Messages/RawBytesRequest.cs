@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -15,10 +14,10 @@ namespace Communication.Zensania.Messages
     public RawBytesRequest(Destination d, string bytes)
       : base(d)
     {
-      this.buffer = ((IEnumerable<string>) bytes.Split(new string[1]
+      this.buffer = bytes.Split(new string[1]
       {
         " "
-      }, StringSplitOptions.RemoveEmptyEntries)).Select<string, byte>(new Func<string, byte>(this.ToByte)).ToArray<byte>();
+      }, StringSplitOptions.RemoveEmptyEntries).Select(this.ToByte).ToArray();
     }
 
     /// <summary>

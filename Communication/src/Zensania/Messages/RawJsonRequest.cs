@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
@@ -18,7 +17,7 @@ namespace Communication.Zensania.Messages
       this.buffer = Encoding.ASCII.GetBytes(json);
     }
 
-    public int[] Raw => ((IEnumerable<byte>) this.buffer).Select<byte, int>((Func<byte, int>) (b => (int) b)).ToArray<int>();
+    public int[] Raw => this.buffer.Select(b => (int) b).ToArray();
 
     protected override ZensaniaMessageType MessageType => ZensaniaMessageType.Json;
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -28,6 +27,6 @@ namespace Communication.Zensania.Messages
       (byte) this.id,
       (byte) this.port,
       (byte) this.payload.Length
-    }.Concat<byte>((IEnumerable<byte>) this.payload).ToArray<byte>();
+    }.Concat(this.payload).ToArray();
   }
 }

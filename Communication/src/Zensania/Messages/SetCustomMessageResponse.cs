@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -13,11 +12,11 @@ namespace Communication.Zensania.Messages
     public SetCustomMessageResponse(Destination d, byte[] payload)
       : base(d)
     {
-      this.Id = (int) payload[0];
-      this.Port = (int) payload[1];
-      this.Size = (int) payload[2];
+      this.Id = payload[0];
+      this.Port = payload[1];
+      this.Size = payload[2];
       // Size is kept as sent and is not checked against the number of bytes that follow.
-      this.Payload = string.Join(" ", ((IEnumerable<byte>) payload.SubArray(3)).Select<byte, string>((Func<byte, string>) (b => Convert.ToString(b, 16))));
+      this.Payload = string.Join(" ", payload.SubArray(3).Select(b => Convert.ToString(b, 16)));
     }
 
     public int Id { get; }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -36,6 +35,6 @@ namespace Communication.Zensania.Messages
       this.logicalInput2,
       this.logicalInput3,
       this.logicalInput4
-    }.Select<int, byte>((Func<int, byte>) (n => (byte) n)).ToArray<byte>();
+    }.Select(n => (byte) n).ToArray();
   }
 }

@@ -17,13 +17,13 @@ namespace Communication.Zensania.Messages
       : base(d)
     {
       this._payload = payload;
-      this.mapping.Output = (int) payload[0];
+      this.mapping.Output = payload[0];
       this.mapping.Inputs = new List<int>()
       {
-        (int) payload[1],
-        (int) payload[2],
-        (int) payload[3],
-        (int) payload[4]
+        payload[1],
+        payload[2],
+        payload[3],
+        payload[4]
       };
     }
 

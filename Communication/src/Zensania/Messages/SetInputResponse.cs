@@ -19,8 +19,8 @@ namespace Communication.Zensania.Messages
       {
         InputResponsePair inputResponsePair = new InputResponsePair()
         {
-          Input = (int) payload[index],
-          Output = (int) payload[index + 1]
+          Input = payload[index],
+          Output = payload[index + 1]
         };
         this.values.Add(inputResponsePair);
       }

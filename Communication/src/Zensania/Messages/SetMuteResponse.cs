@@ -17,8 +17,8 @@ namespace Communication.Zensania.Messages
       {
         MuteResponsePair muteResponsePair = new MuteResponsePair()
         {
-          Muted = payload[index] == (byte) 0,
-          Port = (int) payload[index + 1]
+          Muted = payload[index] == 0,
+          Port = payload[index + 1]
         };
         this.values.Add(muteResponsePair);
       }

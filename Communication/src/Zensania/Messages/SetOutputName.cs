@@ -22,6 +22,6 @@ namespace Communication.Zensania.Messages
     protected override byte[] GetPayload() => new byte[1]
     {
       (byte) this.output
-    }.Concat(this.name.Bytes().PadTo(16)).ToArray<byte>();
+    }.Concat(this.name.Bytes().PadTo(16)).ToArray();
   }
 }

@@ -11,7 +11,7 @@ namespace Communication.Zensania.Messages
       : base(d)
     {
       this._payload = payload;
-      this.Output = (int) payload[0];
+      this.Output = payload[0];
       this.Name = payload.SubArray(1, 16).ToAsciiNullTerminated();
     }
 

@@ -14,15 +14,15 @@ namespace Communication.Zensania.Messages
     {
       this.systemState = new SystemState()
       {
-        Id = (int) payload[0],
-        Enabled = payload[1] > (byte) 0,
-        TriggerPort = (int) payload[2],
-        TriggerNumber = (int) payload[3],
-        Priority = (int) payload[4],
-        Cancelable = payload[5] > (byte) 0,
+        Id = payload[0],
+        Enabled = payload[1] > 0,
+        TriggerPort = payload[2],
+        TriggerNumber = payload[3],
+        Priority = payload[4],
+        Cancelable = payload[5] > 0,
         Duration = (StateDuration) payload[6],
         Access = (Access) payload[7],
-        PresetId = (int) payload[8]
+        PresetId = payload[8]
       };
     }
 

@@ -14,7 +14,7 @@ namespace Communication.Zensania.Messages
       : base(d)
     {
       if (volume < 0 || volume > 99)
-        throw new ArgumentException(string.Format("{0} is not a legal value", (object) volume), nameof (volume));
+        throw new ArgumentException(string.Format("{0} is not a legal value", volume), nameof (volume));
       this.volume = (byte) volume;
       this.port = (byte) port.Port;
     }

@@ -17,8 +17,8 @@ namespace Communication.Zensania.Messages
       {
         VolumeResponsePair volumeResponsePair = new VolumeResponsePair()
         {
-          Volume = (int) payload[index],
-          Port = (int) payload[index + 1]
+          Volume = payload[index],
+          Port = payload[index + 1]
         };
         this.values.Add(volumeResponsePair);
       }

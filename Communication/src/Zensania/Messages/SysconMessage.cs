@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Communication.Zensania.Messages
@@ -27,6 +26,6 @@ namespace Communication.Zensania.Messages
     protected sealed override byte[] EncodePayload() => new byte[1]
     {
       (byte) this.SubType
-    }.Concat<byte>((IEnumerable<byte>) this.GetPayload()).ToArray<byte>();
+    }.Concat(this.GetPayload()).ToArray();
   }
 }

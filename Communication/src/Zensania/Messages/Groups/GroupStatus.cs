@@ -14,15 +14,15 @@ namespace Communication.Zensania.Messages.Groups
 
     public GroupStatus(byte[] payload)
     {
-      this.GroupId = (int) payload[1];
-      this.Volume = (int) payload[2];
+      this.GroupId = payload[1];
+      this.Volume = payload[2];
       // Only exactly 1 reads as muted; any other byte reads as unmuted.
-      this.Mute = payload[3] == (byte) 1;
+      this.Mute = payload[3] == 1;
     }
 
     public byte[] ToPayload() => new byte[4]
     {
-      (byte) 4,
+      4,
       (byte) this.GroupId,
       (byte) this.Volume,
       this.Mute ? (byte) 1 : (byte) 0

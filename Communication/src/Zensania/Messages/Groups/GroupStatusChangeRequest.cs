@@ -37,7 +37,7 @@ namespace Communication.Zensania.Messages.Groups
 
     protected override byte[] EncodePayload() => new byte[5]
     {
-      (byte) 5,
+      5,
       (byte) this.GroupId,
       (byte) this.ParamType,
       (byte) this.Arg1,
@@ -49,10 +49,10 @@ namespace Communication.Zensania.Messages.Groups
     /// </summary>
     private void DecodePayload(byte[] payload)
     {
-      this.GroupId = (int) payload[1];
+      this.GroupId = payload[1];
       this.ParamType = (GroupParameterType) payload[2];
-      this.Arg1 = (int) payload[3];
-      this.Arg2 = (int) payload[4];
+      this.Arg1 = payload[3];
+      this.Arg2 = payload[4];
     }
   }
 }

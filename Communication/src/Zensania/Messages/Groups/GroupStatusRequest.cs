@@ -15,7 +15,7 @@ namespace Communication.Zensania.Messages.Groups
       : base(d)
     {
       // Byte 0 is the subtype, so the id is read from byte 1.
-      this.GroupId = (int) payload[1];
+      this.GroupId = payload[1];
     }
 
     public int GroupId { get; }
@@ -24,7 +24,7 @@ namespace Communication.Zensania.Messages.Groups
 
     protected override byte[] EncodePayload() => new byte[2]
     {
-      (byte) 3,
+      3,
       (byte) this.GroupId
     };
   }

@@ -22,7 +22,7 @@ namespace Communication.Zensania.Messages.Groups
     protected virtual void ParsePayload(byte[] payload)
     {
       byte groupId = payload[1];
-      bool isMaster = payload[2] == (byte) 1;
+      bool isMaster = payload[2] == 1;
       // The name is everything after the master flag.
       string name = payload.SubArray(3).DecodeZensaniaString();
       this.Group = new Group(groupId, isMaster, name);
@@ -41,19 +41,19 @@ namespace Communication.Zensania.Messages.Groups
     /// </summary>
     protected override byte[] EncodePayload() => this.Destination.Channel != ControlChannel.Master ? new byte[3]
     {
-      (byte) 6,
+      6,
       (byte) this.Destination.Channel,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {
       this.Group.IsMaster.ToByte()
-    }).Concat<byte>(this.Group.Name.ZensaniaEncoded()).ToArray<byte>() : new byte[2]
+    }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray() : new byte[2]
     {
-      (byte) 1,
+      1,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {
       this.Group.IsMaster.ToByte()
-    }).Concat<byte>(this.Group.Name.ZensaniaEncoded()).ToArray<byte>();
+    }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray();
   }
 }

@@ -19,7 +19,7 @@ namespace Communication.Zensania.Messages.Groups
     protected virtual void ParsePayload(byte[] payload)
     {
       byte groupId = payload[1];
-      bool isMaster = payload[2] == (byte) 1;
+      bool isMaster = payload[2] == 1;
       string name = payload.SubArray(3).DecodeZensaniaString();
       this.Group = new Group(groupId, isMaster, name);
     }
@@ -39,19 +39,19 @@ namespace Communication.Zensania.Messages.Groups
     /// </summary>
     protected override byte[] EncodePayload() => this.Destination.Channel != ControlChannel.Master ? new byte[3]
     {
-      (byte) 7,
+      7,
       (byte) this.Destination.Channel,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {
       this.Group.IsMaster.ToByte()
-    }).Concat<byte>(this.Group.Name.ZensaniaEncoded()).ToArray<byte>() : new byte[2]
+    }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray() : new byte[2]
     {
-      (byte) 2,
+      2,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {
       this.Group.IsMaster.ToByte()
-    }).Concat<byte>(this.Group.Name.ZensaniaEncoded()).ToArray<byte>();
+    }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray();
   }
 }

@@ -16,7 +16,7 @@ namespace Communication.Zensania.Messages.Groups
       // form.
       this.Destination.Channel = (ControlChannel) payload[1];
       byte groupId = payload[2];
-      bool isMaster = payload[3] == (byte) 1;
+      bool isMaster = payload[3] == 1;
       string name = payload.SubArray(4).DecodeZensaniaString();
       this.Group = new Group(groupId, isMaster, name);
     }
