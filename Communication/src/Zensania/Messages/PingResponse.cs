@@ -74,7 +74,7 @@ namespace Communication.Zensania.Messages
             // master.
             var level = (byte) ((Capabilities.CanBeMaster) 
                 ? (Group?.IsMaster.ToByte() ?? 0) 
-                : 2); // OnlySlave
+                : (int) MasterState.CannotBeMaster);
             // With no group a single zero byte stands in for an empty, terminated name.
             var groupName = Group?.Name.NullTermBytes() ?? new byte[1];
 

@@ -88,9 +88,9 @@ namespace Communication.Zensania.Messages
             while (end != -1)
             {
                 var groupId = buffer[curr];
-                var isMaster = buffer[curr + 1] == 1;
+                var isMaster = (MasterState) buffer[curr + 1] == MasterState.True;
                 // Levels 0 and 1 both count as slave-capable; only 2 does not.
-                var isSlave = buffer[curr + 1] != 2; // if it's master or IDC it's also slave
+                var isSlave = (MasterState) buffer[curr + 1] != MasterState.CannotBeMaster; // if it's master or IDC it's also slave
                 var name = Encoding.ASCII.GetString(buffer, curr + 2, end - (curr + 2));
 
                 list.Add((new Group(groupId, isMaster, name), isSlave));

@@ -22,7 +22,7 @@ namespace Communication.Zensania.Messages.Groups
 
     public byte[] ToPayload() => new byte[4]
     {
-      4,
+      (byte) GroupMessageType.GroupStatusResponse,
       (byte) this.GroupId,
       (byte) this.Volume,
       this.Mute ? (byte) 1 : (byte) 0

@@ -37,7 +37,7 @@ namespace Communication.Zensania.Messages.Groups
 
     protected override byte[] EncodePayload() => new byte[5]
     {
-      5,
+      (byte) GroupMessageType.GroupStatusChangeRequest,
       (byte) this.GroupId,
       (byte) this.ParamType,
       (byte) this.Arg1,

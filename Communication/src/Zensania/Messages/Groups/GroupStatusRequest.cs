@@ -24,7 +24,7 @@ namespace Communication.Zensania.Messages.Groups
 
     protected override byte[] EncodePayload() => new byte[2]
     {
-      3,
+      (byte) GroupMessageType.GroupStatusRequest,
       (byte) this.GroupId
     };
   }

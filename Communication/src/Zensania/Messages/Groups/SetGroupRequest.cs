@@ -41,7 +41,7 @@ namespace Communication.Zensania.Messages.Groups
     /// </summary>
     protected override byte[] EncodePayload() => this.Destination.Channel != ControlChannel.Master ? new byte[3]
     {
-      6,
+      (byte) GroupMessageType.SetSingleChannelGroupRequest,
       (byte) this.Destination.Channel,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
@@ -49,7 +49,7 @@ namespace Communication.Zensania.Messages.Groups
       this.Group.IsMaster.ToByte()
     }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray() : new byte[2]
     {
-      1,
+      (byte) GroupMessageType.SetGroupRequest,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {

@@ -39,7 +39,7 @@ namespace Communication.Zensania.Messages.Groups
     /// </summary>
     protected override byte[] EncodePayload() => this.Destination.Channel != ControlChannel.Master ? new byte[3]
     {
-      7,
+      (byte) GroupMessageType.SetSingleChannelGroupResponse,
       (byte) this.Destination.Channel,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
@@ -47,7 +47,7 @@ namespace Communication.Zensania.Messages.Groups
       this.Group.IsMaster.ToByte()
     }).Concat(this.Group.Name.ZensaniaEncoded()).ToArray() : new byte[2]
     {
-      2,
+      (byte) GroupMessageType.SetGroupResponse,
       (byte) this.Group.GroupId
     }.Concat(new byte[1]
     {
