@@ -79,15 +79,13 @@ namespace Communication.Zensania
                 Address = msg[3]
             };
 
-            var parts = new MessageParts
+            return new MessageParts
             {
                 Payload = payload,
                 Raw = msg,
                 Type = (ZensaniaMessageType)msgTypeByte,
                 Destination = dest,
             };
-
-            return parts;
         }
 
         /// <summary>
@@ -196,9 +194,9 @@ namespace Communication.Zensania
                             // front before the inner frame is parsed with the same offsets. No
                             // checksum is checked for the inner frame.
                             var zone = payload[0];
-                            var zensania = new byte[1] { 0xF0 }.Concat(payload.SubArray(1, payload.Length - 1))
+                            var innerFrame = new byte[1] { 0xF0 }.Concat(payload.SubArray(1, payload.Length - 1))
                             .ToArray();
-                            var embeddedParts = GetPartsWithZone(zensania, (OutputZone)zone);
+                            var embeddedParts = GetPartsWithZone(innerFrame, (OutputZone)zone);
                             // Recursion: the inner frame may itself be a syscon or any other
                             // top-level type.
                             CreateMessageAux(embeddedParts, onCreated);

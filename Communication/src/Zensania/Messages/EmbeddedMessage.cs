@@ -23,10 +23,10 @@ namespace Communication.Zensania.Messages
         {
             // The inner message is encoded in full and then its first byte is dropped, as the
             // outer frame supplies that byte itself.
-            var egg = zensaniaMessage.Encode();
-            var egg2 = egg.SubArray(1, egg.Length - 1); // strip NSP
+            var encoded = zensaniaMessage.Encode();
+            var withoutStart = encoded.SubArray(1, encoded.Length - 1); // strip NSP
             // Prefix is a zero byte followed by the inner destination port, cast to a byte.
-            return new byte[] {0, (byte) zensaniaMessage.Destination.Port}.Concat(egg2).ToArray();
+            return new byte[] {0, (byte) zensaniaMessage.Destination.Port}.Concat(withoutStart).ToArray();
         }
     }
 }

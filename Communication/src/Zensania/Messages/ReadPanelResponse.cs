@@ -54,31 +54,31 @@ namespace Communication.Zensania.Messages
             
             var curr = 0;
             // Reads the next byte and advances; a truncated payload throws.
-            byte ce() => payload[curr++];
-            var numCol = ce();
+            byte nextByte() => payload[curr++];
+            var numCol = nextByte();
             for (var i = 0; i < numCol; i++)
             {
-                var groupId = ce();
-                var presetId = ce();
-                var nButton = ce();
+                var groupId = nextByte();
+                var presetId = nextByte();
+                var nButton = nextByte();
                 var buttonArgs = new List<PanelColumnButton>();
                 for (var b = 0; b < nButton; b++)
                 {
-                    var arg1 = ce();
-                    var arg2 = ce();
+                    var arg1 = nextByte();
+                    var arg2 = nextByte();
                     buttonArgs.Add(new PanelColumnButton(arg1, arg2));
                 }
                 state.Columns.Add(new PanelColumn{Index = i,GroupId = groupId,PresetId = presetId,ButtonArguments = buttonArgs});
             }
             
-            var numPre = ce();
+            var numPre = nextByte();
             for (var i = 0; i < numPre; i++)
             {
-                var nButton = ce();
+                var nButton = nextByte();
                 var preset = new List<PanelButtonType>();
                 for (var b = 0; b < nButton; b++)
                 {
-                    var btnId = ce();
+                    var btnId = nextByte();
                     preset.Add(PanelHelper.FromButtonByte(btnId));
                 }
                 state.Presets.Add(preset);
@@ -91,8 +91,8 @@ namespace Communication.Zensania.Messages
             // Both bytes are read in order: support flag first, then value.
             state.UseDynamicGroups = new Option<bool>
             {
-                IsSupported = ce() == 1, 
-                Value = ce() == 1
+                IsSupported = nextByte() == 1, 
+                Value = nextByte() == 1
             };
         }
 

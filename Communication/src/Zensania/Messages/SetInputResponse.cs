@@ -17,12 +17,11 @@ namespace Communication.Zensania.Messages
       // An odd-length payload throws on its last byte, since every pair reads two bytes.
       for (int index = 0; index < payload.Length; index += 2)
       {
-        InputResponsePair inputResponsePair = new InputResponsePair()
+        this.values.Add(new InputResponsePair()
         {
           Input = payload[index],
           Output = payload[index + 1]
-        };
-        this.values.Add(inputResponsePair);
+        });
       }
     }
 

@@ -15,12 +15,11 @@ namespace Communication.Zensania.Messages
     {
       for (int index = 0; index < payload.Length; index += 2)
       {
-        MuteResponsePair muteResponsePair = new MuteResponsePair()
+        this.values.Add(new MuteResponsePair()
         {
           Muted = payload[index] == 0,
           Port = payload[index + 1]
-        };
-        this.values.Add(muteResponsePair);
+        });
       }
     }
 

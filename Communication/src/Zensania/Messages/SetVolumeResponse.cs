@@ -15,12 +15,11 @@ namespace Communication.Zensania.Messages
     {
       for (int index = 0; index < payload.Length; index += 2)
       {
-        VolumeResponsePair volumeResponsePair = new VolumeResponsePair()
+        this.values.Add(new VolumeResponsePair()
         {
           Volume = payload[index],
           Port = payload[index + 1]
-        };
-        this.values.Add(volumeResponsePair);
+        });
       }
     }
 
