@@ -16,7 +16,7 @@ namespace Communication
 
             FormatChainInner = (e, count) =>
             {
-                if (e is System.Reflection.TargetInvocationException && e.InnerException != null)
+                if (e is TargetInvocationException && e.InnerException != null)
                 {
                     FormatChainInner(e.InnerException, count);
                     return;

@@ -40,7 +40,7 @@ namespace Communication
 
         public event ChangedEventHandler PortsChanged;
         private IEnumerable<PortDetectionResult> previousPorts = new List<PortDetectionResult>();
-        private System.Management.ManagementEventWatcher watcher;
+        private ManagementEventWatcher watcher;
         private readonly ILogger logger;
 
         public PortDetector()

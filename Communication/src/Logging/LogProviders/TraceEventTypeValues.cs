@@ -1,5 +1,3 @@
-using System;
-
 namespace Communication.Logging.LogProviders
 {
     using System;

@@ -1,5 +1,3 @@
-using System.Reflection;
-
 namespace Communication.Logging.LogProviders
 {
     using System;

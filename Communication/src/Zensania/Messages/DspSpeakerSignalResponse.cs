@@ -2,12 +2,12 @@ namespace Communication.Zensania.Messages
 {
 	public class DspSpeakerSignalResponse : JsonResponse
 	{
-		public DspSpeakerSignalResponse(Destination d, DspSpeakerSignalResponse.Payload payload) : base(d)
+		public DspSpeakerSignalResponse(Destination d, Payload payload) : base(d)
 		{
-			this.Signal = DspSpeakerSignalResponse.SpeakerSignal.FromPayload(payload);
+			this.Signal = SpeakerSignal.FromPayload(payload);
 		}
 
-		public DspSpeakerSignalResponse.SpeakerSignal Signal { get; }
+		public SpeakerSignal Signal { get; }
 
 		protected override JsonCommandType CommandType => JsonCommandType.DspSpeakerSignal;
 
@@ -29,7 +29,7 @@ namespace Communication.Zensania.Messages
 			public bool Left { get; set; }
 			public bool? Right { get; set; }
 
-			public static DspSpeakerSignalResponse.SpeakerSignal FromPayload(DspSpeakerSignalResponse.Payload payload)
+			public static SpeakerSignal FromPayload(Payload payload)
 			{
 				// A null or empty signal array gives a null Signal; one byte sets Left only; extra
 				// bytes past the second are ignored.
@@ -40,29 +40,29 @@ namespace Communication.Zensania.Messages
 						return null;
 					case 1:
 						// Only the value 1 counts as true; any other byte value reads as false.
-						return new DspSpeakerSignalResponse.SpeakerSignal() { Left = payload.Signal[0] == 1 };
+						return new SpeakerSignal() { Left = payload.Signal[0] == 1 };
 					default:
-						return new DspSpeakerSignalResponse.SpeakerSignal() { Left = payload.Signal[0] == 1, Right = payload.Signal[1] == 1 };
+						return new SpeakerSignal() { Left = payload.Signal[0] == 1, Right = payload.Signal[1] == 1 };
 				}
 			}
 
-			public DspSpeakerSignalResponse.Payload ToPayload()
+			public Payload ToPayload()
 			{
 				// Right is encoded only when it has a value, so a one-channel reply round-trips to
 				// one byte.
 				if (this.Right != null)
 				{
-					return new DspSpeakerSignalResponse.Payload
+					return new Payload
 					{
 						Signal = new byte[]
 						{
-					this.Left.ToByte(), this.Right.Value.ToByte()
+							this.Left.ToByte(), this.Right.Value.ToByte()
 						}
 					};
 				}
 				else
 				{
-					return new DspSpeakerSignalResponse.Payload { Signal = new byte[] { this.Left.ToByte() } };
+					return new Payload { Signal = new byte[] { this.Left.ToByte() } };
 				}
 			}
 		}
