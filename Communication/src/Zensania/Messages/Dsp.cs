@@ -720,11 +720,12 @@ namespace Communication.Zensania.Messages
         }
     }
     
-        
-        /// <summary>
-        /// Stores the size in whole dB: a raw value that converts to -6.4 dB gives a Level of 6.
-        /// </summary>
-        public class DspDynamicBassResponse : JsonResponse { public DspDynamicBassResponse(Destination d, double level) : base(d)
+    /// <summary>
+    /// Stores the size in whole dB: a raw value that converts to -6.4 dB gives a Level of 6.
+    /// </summary>
+    public class DspDynamicBassResponse : JsonResponse
+    {
+        public DspDynamicBassResponse(Destination d, double level) : base(d)
         {
             Level = (int)Math.Round(Math.Abs(DspUtils.FromDspToDbFormat(level)));
         }
@@ -810,7 +811,7 @@ namespace Communication.Zensania.Messages
         public double Boost { get; }
         public int Frequency { get; }
 
-            protected override JsonCommandType CommandType => JsonCommandType.DspDynamicBassV2;
+        protected override JsonCommandType CommandType => JsonCommandType.DspDynamicBassV2;
 
         protected override object GetPayload()
         {

@@ -6,7 +6,7 @@ namespace Communication.Zensania.Messages
 	public class DspRestoreResponse : JsonResponse
 	{
 		public DspRestoreResponse(Destination d) : base(d)
- { }
+		{ }
 
 		protected override JsonCommandType CommandType => JsonCommandType.DspRestore;
 

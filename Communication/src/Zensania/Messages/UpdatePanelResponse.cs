@@ -66,6 +66,7 @@ namespace Communication.Zensania.Messages
                 }
                 .Concat(buttonData)
                 .Concat(new[] {UseDynamicGroups.IsSupported.ToByte(), UseDynamicGroups.Value.ToByte() })
-                .ToArray();        }
+                .ToArray();
+        }
     }
 }
