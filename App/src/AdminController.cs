@@ -27,7 +27,7 @@ namespace App
 
         [Route("exportmultiple")]
         [HttpPost]
-        public FileResult ExportMutiple([FromBody] DownloadMultipleRequest req)
+        public FileResult ExportMultiple([FromBody] DownloadMultipleRequest req)
         {
             var memoryStream = new MemoryStream();
             // The ZIP is built in memory and leaveOpen keeps the stream usable after disposal,

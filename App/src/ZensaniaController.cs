@@ -342,8 +342,8 @@ namespace App
         [HttpPost, Route("invalidchecksum")]
         public void PostInvalidChecksum([FromBody] ZensaniaRequest req)
         {
-            var msg2 = new DspEqParams(req.Destination, 1, 1, 1, 1);
-            var data = msg2.Encode();
+            var msg = new DspEqParams(req.Destination, 1, 1, 1, 1);
+            var data = msg.Encode();
             data[data.Length - 1]--;
             _bus.SendRaw(data);
         }
@@ -399,7 +399,7 @@ namespace App
         }
 
         [HttpPost, Route("dspdynamicbassv2")]
-        public void PostDspDynamicBass([FromBody] DspDynamicBassV2Request req)
+        public void PostDspDynamicBassV2([FromBody] DspDynamicBassV2Request req)
         {
             _bus.Send(new DspDynamicBassV2(req.Destination, req.Boost, req.Frequency));
         }
@@ -531,7 +531,7 @@ namespace App
         }
 
         [HttpPost, Route("getGroupStatus")]
-        public void GroupStatus([FromBody] GetGroupStatusRequest req)
+        public void PostGroupStatus([FromBody] GetGroupStatusRequest req)
         {
             _bus.Send(new GroupStatusRequest(req.Destination, req.GroupId));
         }
@@ -545,7 +545,7 @@ namespace App
         }
 
         [HttpPost, Route("setGroupVolume")]
-        public void GroupStatus([FromBody] SetGroupStatusVolumeRequest req)
+        public void PostGroupVolume([FromBody] SetGroupStatusVolumeRequest req)
         {
             _bus.Send(new GroupStatusChangeRequest(req.Destination, req.GroupId, GroupParameterType.VolumeExact, req.Volume, 0));
         }
@@ -559,7 +559,7 @@ namespace App
         }
 
         [HttpPost, Route("setGroupMute")]
-        public void GroupStatus([FromBody] SetGroupStatusMuteRequest req)
+        public void PostGroupMute([FromBody] SetGroupStatusMuteRequest req)
         {
             _bus.Send(new GroupStatusChangeRequest(req.Destination, req.GroupId, GroupParameterType.Mute, req.Mute ? 1 : 0, 0));
         }
