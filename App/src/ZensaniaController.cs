@@ -334,8 +334,7 @@ namespace App
                 _bus.Send(new DspDumpDataRequest(req.Destination));
             else if (type.IsPanel())
             {
-                var msg = new ReadPanelRequest(req.Destination);
-                _bus.Send(msg);
+                _bus.Send(new ReadPanelRequest(req.Destination));
             }
         }
 
@@ -359,7 +358,7 @@ namespace App
         {
             void Parse()
             {
-                if (req.Channels == 0)
+                if (req.Channels == DspFilterBlock.Block1)
                     _bus.Send(new DspMux(req.Destination, req.Mono ? 1 : 0, "enable_sum_0_1"));
                 else if (req.Channels == DspFilterBlock.Block2)
                     _bus.Send(new DspMux(req.Destination, req.Mono ? 1 : 0, "enable_sum_2_3"));
@@ -423,7 +422,7 @@ namespace App
             req.File.CopyTo(ms);
 
             var updater = new FirmwareUpdater(_bus, broadcaster);
-            var dest = new Destination(zone: unchecked((OutputZone) (-1)), type: (UnitType)req.Type, address: new UnitAddress(req.Address));
+            var dest = new Destination(zone: OutputZone.None, type: (UnitType)req.Type, address: new UnitAddress(req.Address));
             updater.Start(ms.ToArray(), dest);
         }
 
